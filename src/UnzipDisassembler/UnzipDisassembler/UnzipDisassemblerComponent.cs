@@ -102,11 +102,11 @@ namespace UnzipDisassembler
 			{
 				System.IO.MemoryStream memstm = new System.IO.MemoryStream();
 				byte[] buffer = new byte[2048];
-				int contLinha = zipInputStream.Read(buffer, 0, 2048);
-				while (contLinha != 0)
+				int bytesRead = zipInputStream.Read(buffer, 0, 2048);
+				while (bytesRead != 0)
 				{
-					memstm.Write(buffer, 0, contLinha);
-					contLinha = zipInputStream.Read(buffer, 0, 2048);
+					memstm.Write(buffer, 0, bytesRead);
+					bytesRead = zipInputStream.Read(buffer, 0, 2048);
 				}
 				memstm.Seek(0, System.IO.SeekOrigin.Begin);
 				bodyPart.Data = memstm;
