@@ -102,11 +102,11 @@ namespace UnzipDisassembler
 			{
 				System.IO.MemoryStream memstm = new System.IO.MemoryStream();
 				byte[] buffer = new byte[2048];
-				int bytesRead = zipInputStream.Read(buffer, 0, 2048);
+				int bytesRead = zipInputStream.Read(buffer, 0, buffer.Length);
 				while (bytesRead != 0)
 				{
 					memstm.Write(buffer, 0, bytesRead);
-					bytesRead = zipInputStream.Read(buffer, 0, 2048);
+					bytesRead = zipInputStream.Read(buffer, 0, buffer.Length);
 				}
 				memstm.Seek(0, System.IO.SeekOrigin.Begin);
 				bodyPart.Data = memstm;
